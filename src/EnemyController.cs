@@ -64,13 +64,15 @@ public class EnemyController : MonoBehaviour
     nav.speed = 5.0f;
     nav.updateRotation = false;
     nav.Resume();
-    // After chaseRestTime seconds near the last sighting with no contact, the alarm clears.
+    // After chaseRestTime seconds near the last sighting with no contact, the alarm clears and a
+    // position only heard is dropped too.
     if(nav.remainingDistance < 2.0f)
     {
       chaseTimer += Time.deltaTime;
       if (chaseTimer > chaseRestTime)
       {
         GameManager.Instance.StopAlerm();
+        EnemyStatus.Instance.prowlPosition = Vector3.zero;
         chaseTimer = 0;
       }
     }
