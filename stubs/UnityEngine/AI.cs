@@ -38,9 +38,6 @@ namespace UnityEngine.AI
       return true;
     }
 
-    /// <summary>
-    /// Moves toward the destination at speed, never past it.
-    /// </summary>
     internal override void Advance()
     {
       Vector3 velocity = desiredVelocity;

@@ -9,8 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
   /// <summary>
-  /// The host's side of the engine: the objects of the loaded scene, the registered scenes and the
-  /// frame loop.
+  /// The host's side: the scene's objects, the registered scenes and the frame loop.
   /// </summary>
   public static class Engine
   {
@@ -175,7 +174,6 @@ namespace UnityEngine
     public string tag
     {
       get { return gameObject.tag; }
-      set { gameObject.tag = value; }
     }
 
     public T GetComponent<T>()

@@ -185,9 +185,6 @@ namespace UnityEngine
         (float)(-Math.Sin(yaw) * Math.Sin(pitch)), (float)(Math.Cos(yaw) * Math.Cos(pitch)));
     }
 
-    /// <summary>
-    /// Takes the shorter way and normalizes the result.
-    /// </summary>
     public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
     {
       t = Mathf.Clamp01(t);
@@ -218,9 +215,6 @@ namespace UnityEngine
       return a + (b - a) * Clamp01(t);
     }
 
-    /// <summary>
-    /// Goes from 0 up to length and back down, over and over.
-    /// </summary>
     public static float PingPong(float t, float length)
     {
       float repeat = t - (float)Math.Floor(t / (length * 2)) * length * 2;
@@ -228,7 +222,6 @@ namespace UnityEngine
     }
   }
 
-  [AttributeUsage(AttributeTargets.Field)]
   public class RangeAttribute : Attribute
   {
     public RangeAttribute(float min, float max)

@@ -63,7 +63,7 @@ namespace UnityEngine
 
     private static Collider[] Colliders()
     {
-      return Engine.objects.Where(o => o.activeSelf && !Engine.destroyed.Contains(o))
+      return Engine.objects.Where(o => o.activeSelf)
         .SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled).ToArray();
     }
 
