@@ -106,8 +106,9 @@ public static class Level
   {
     GameObject guard = Make("Guard", position, Tags.enemy);
     guard.AddComponent<CapsuleCollider>();
-    guard.AddComponent<SphereCollider>().radius = 5;
-    guard.GetComponent<SphereCollider>().isTrigger = true;
+    SphereCollider senses = guard.AddComponent<SphereCollider>();
+    senses.radius = 5;
+    senses.isTrigger = true;
     guard.AddComponent<NavMeshAgent>();
     float aim = 0;
     guard.AddComponent<Animator>().controller = animator =>
