@@ -57,11 +57,6 @@ namespace UnityEngine
       return new Vector3(a.x * d, a.y * d, a.z * d);
     }
 
-    public static Vector3 operator *(float d, Vector3 a)
-    {
-      return a * d;
-    }
-
     /// <summary>
     /// Equal when nearer than 1e-5, as in the engine.
     /// </summary>
