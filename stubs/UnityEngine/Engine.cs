@@ -74,6 +74,8 @@ namespace UnityEngine
     public static void Frame(float deltaTime)
     {
       Time.deltaTime = deltaTime;
+      // Coroutines started during this frame begin to wait from the next one.
+      Coroutine[] waiting = coroutines.ToArray();
       foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(b => !b.awoken))
       {
         behaviour.awoken = true;
@@ -93,7 +95,7 @@ namespace UnityEngine
       {
         behaviour.Advance();
       }
-      foreach (Coroutine coroutine in coroutines.ToArray())
+      foreach (Coroutine coroutine in waiting.Where(coroutines.Contains))
       {
         if (!objects.Contains(coroutine.owner.gameObject))
         {
