@@ -5,6 +5,7 @@ public class EnemyController : MonoBehaviour
 {
   public Transform[] paths;
   private NavMeshAgent nav;
+  private EnemyStatus status;
   public float moveRestTime = 3.0f;
   private float moveTimer = 0.0f;
   public float chaseRestTime = 3.0f;
@@ -19,6 +20,7 @@ public class EnemyController : MonoBehaviour
   private void Awake()
   {
     nav = GetComponent<NavMeshAgent>();
+    status = GetComponent<EnemyStatus>();
 
     // paths must have at least one entry, or Awake throws.
     nav.destination = paths[index].position;
@@ -43,8 +45,7 @@ public class EnemyController : MonoBehaviour
       if (moveTimer >= moveRestTime)
       {
         index++;
-        // Wraps at 4, so paths needs at least four points whatever its length.
-        index %= 4;
+        index %= paths.Length;
 
         nav.destination = paths[index].position;
 
@@ -60,7 +61,7 @@ public class EnemyController : MonoBehaviour
   private void Chasing()
   {
    
-    nav.destination = EnemyStatus.Instance.prowlPosition;
+    nav.destination = status.prowlPosition;
     nav.speed = 5.0f;
     nav.updateRotation = false;
     nav.Resume();
@@ -72,7 +73,7 @@ public class EnemyController : MonoBehaviour
       if (chaseTimer > chaseRestTime)
       {
         GameManager.Instance.StopAlerm();
-        EnemyStatus.Instance.prowlPosition = Vector3.zero;
+        status.prowlPosition = Vector3.zero;
         chaseTimer = 0;
       }
     }
@@ -82,11 +83,11 @@ public class EnemyController : MonoBehaviour
   void Update()
   {
     // Priority order: shoot if the player is seen, chase a known position, otherwise patrol.
-    if(EnemyStatus.Instance.isInVision)
+    if(status.isInVision)
     {
       Shooting();
     }
-    else if(EnemyStatus.Instance.prowlPosition!=Vector3.zero)
+    else if(status.prowlPosition!=Vector3.zero)
     {
       Chasing();
     }

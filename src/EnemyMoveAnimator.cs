@@ -6,6 +6,7 @@ public class EnemyMoveAnimator : MonoBehaviour
 {
   private Animator animator;
   private NavMeshAgent nav;
+  private EnemyStatus status;
   private float speed;
 
 //角度差
@@ -29,13 +30,14 @@ public class EnemyMoveAnimator : MonoBehaviour
   {
     nav = GetComponent<NavMeshAgent>();
     animator = GetComponent<Animator>();
+    status = GetComponent<EnemyStatus>();
 
     player = GameObject.FindGameObjectWithTag(Tags.player).transform;
   }
 
   void Shoot()
   {
-    animator.SetBool("IsInVision", EnemyStatus.Instance.isInVision);
+    animator.SetBool("IsInVision", status.isInVision);
 
     // Applies one hit per rise of the Shot curve above 0.5; isShoot resets once it drops.
     if(animator.GetFloat("Shot") > 0.5)

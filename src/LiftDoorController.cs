@@ -58,7 +58,7 @@ public class LiftDoorController : MonoBehaviour
   }
   void OnTriggerExit()
   {
-
+    winTimer = 0.0f;
   }
   // Start is called before the first frame update
   void Start()

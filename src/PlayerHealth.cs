@@ -36,7 +36,10 @@ public class PlayerHealth : MonoBehaviour
   private void PlayerDead()
   {
     animator.SetBool("IsDead", true);
-    EnemyStatus.Instance.PlayerDead();
+    foreach (EnemyStatus status in FindObjectsOfType<EnemyStatus>())
+    {
+      status.PlayerDead();
+    }
     GameManager.Instance.StopAlerm();
     StartCoroutine(Restart());
 

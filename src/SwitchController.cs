@@ -10,8 +10,8 @@ public class SwitchController : MonoBehaviour
 
   void OnTriggerStay(Collider collider)
   {
-    // GetKeyDown in a physics callback can miss presses that fall between fixed steps.
-    if(collider.tag == "Player" && Input.GetKeyDown(KeyCode.K))
+    // The held key is read, as a press can fall between physics steps; once off, the laser stays.
+    if(collider.tag == "Player" && Input.GetKey(KeyCode.K) && laser.activeSelf)
     {
       laser.SetActive(false);
       renderer.material = mat;

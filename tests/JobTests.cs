@@ -216,10 +216,13 @@ public class JobTests
     Level.Managers();
     Level.Player(new Vector3(50, 0, 0));
     GameObject guard = Level.Guard(Vector3.zero);
+    EnemyController pair = Level.Guard(new Vector3(0, 0, 30)).GetComponent<EnemyController>();
+    pair.paths = pair.paths[..2];
     Run(11);
     Near(new Vector3(6, 0, 0), guard.transform.position);
     Run(8.5f);
     Near(new Vector3(6, 0, 6), guard.transform.position);
+    Near(new Vector3(0, 0, 30), pair.transform.position);
     Run(16.5f);
     Near(Vector3.zero, guard.transform.position);
     Run(4);
@@ -239,12 +242,14 @@ public class JobTests
     Level.Managers();
     GameObject player = Level.Player(new Vector3(1, 0, 4));
     EnemyStatus status = Level.Guard(Vector3.zero).GetComponent<EnemyStatus>();
+    Level.Guard(new Vector3(50, 0, 0));
     GameObject wall = Wall(new Vector3(0, 0, 2), new Vector3(4, 3, 0.5f));
     Run(0.1f);
     Assert.False(status.isInVision);
     UnityEngine.Object.Destroy(wall);
     Run(0.1f);
     Assert.True(status.isInVision);
+    Assert.True(status.GetComponent<Animator>().GetBool("IsInVision"));
     Assert.True(GameManager.Instance.alermOn);
     player.GetComponent<PlayerHealth>().health = 0;
     GameManager.Instance.StopAlerm();
@@ -263,6 +268,7 @@ public class JobTests
     Level.Player(new Vector3(0, 0, -2));
     GameObject guard = Level.Guard(Vector3.zero);
     EnemyStatus status = guard.GetComponent<EnemyStatus>();
+    Level.Guard(new Vector3(50, 0, 0));
     Input.SetAxis("Vertical", -1);
     Input.SetKey(KeyCode.LeftShift, true);
     Run(0.2f);
@@ -307,6 +313,7 @@ public class JobTests
     Level.Managers();
     GameObject player = Level.Player(Vector3.zero);
     EnemyStatus status = Level.Guard(new Vector3(0, 0, -4)).GetComponent<EnemyStatus>();
+    Level.Guard(new Vector3(50, 0, 0));
     Run(0.1f);
     Assert.True(status.isInVision);
     PlayerHealth.Instance.TakeDamage(40);

@@ -62,7 +62,7 @@ namespace UnityEngine
       }
     }
 
-    private static IEnumerable<T> Active<T>() where T : Behaviour
+    internal static IEnumerable<T> Active<T>() where T : Behaviour
     {
       return objects.ToArray().Where(o => o.activeSelf).SelectMany(o => o.components.OfType<T>().ToArray());
     }
@@ -123,6 +123,11 @@ namespace UnityEngine
     public static void Destroy(Object obj)
     {
       Engine.destroyed.Add(obj as GameObject);
+    }
+
+    public static T[] FindObjectsOfType<T>() where T : Behaviour
+    {
+      return Engine.Active<T>().ToArray();
     }
   }
 
