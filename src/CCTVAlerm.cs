@@ -9,7 +9,7 @@ public class CCTVAlerm : MonoBehaviour
   /// </summary>
   void OnTriggerStay(Collider collider)
   {
-    if (collider.tag == "Player")
+    if (collider.tag == Tags.player)
     {
       GameManager.Instance.StartAlerm(collider.transform.position);
     }

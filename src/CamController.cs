@@ -29,7 +29,7 @@ public class CamController : MonoBehaviour
     {
       RaycastHit hit;
       bool isOk =Physics.Raycast(vector3s[i], player.position - vector3s[i], out hit);
-      if (isOk && hit.collider.tag=="Player")
+      if (isOk && hit.collider.tag==Tags.player)
       {
         count = i;
         break;

@@ -15,7 +15,7 @@ public class DoorController : MonoBehaviour
 
   void OnTriggerEnter(Collider collider)
   {
-    if(needKey && collider.tag == "Player")
+    if(needKey && collider.tag == Tags.player)
     {  
       if (collider.GetComponent<PlayerController>().hasKey)
       {
@@ -33,8 +33,8 @@ public class DoorController : MonoBehaviour
     }
     
     // Only an enemy's CapsuleCollider counts, so its other colliders do not open the door twice.
-    if(!needKey && collider.tag =="Player" ||
-      collider.tag =="Enemy" && collider is CapsuleCollider)
+    if(!needKey && collider.tag ==Tags.player ||
+      collider.tag ==Tags.enemy && collider is CapsuleCollider)
     {
       count++;
       animator.SetBool("IsOpen",true);
@@ -44,14 +44,14 @@ public class DoorController : MonoBehaviour
   void OnTriggerExit(Collider collider)
   {
     // The key check must match the one on enter, or the count drifts.
-    if(needKey && collider.tag == "Player" && (collider.GetComponent<PlayerController>().hasKey))
+    if(needKey && collider.tag == Tags.player && (collider.GetComponent<PlayerController>().hasKey))
     {
       count--;
 
       
     }
-    if(!needKey && collider.tag =="Player" ||
-      collider.tag =="Enemy" && collider is CapsuleCollider)
+    if(!needKey && collider.tag ==Tags.player ||
+      collider.tag ==Tags.enemy && collider is CapsuleCollider)
     {
       count--;
     }

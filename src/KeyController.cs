@@ -5,7 +5,7 @@ public class KeyController : MonoBehaviour
 
   private void OnTriggerEnter(Collider collider)
   {
-    if(collider.tag == "Player")
+    if(collider.tag == Tags.player)
     {
       collider.GetComponent<PlayerController>().hasKey = true;
 

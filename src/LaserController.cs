@@ -50,7 +50,7 @@ public class LaserController : MonoBehaviour
   /// </summary>
   void OnTriggerStay(Collider collider)
   {
-    if (collider.tag == "Player")
+    if (collider.tag == Tags.player)
     {
       GameManager.Instance.StartAlerm(collider.transform.position);
     }

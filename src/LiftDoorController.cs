@@ -29,7 +29,7 @@ public class LiftDoorController : MonoBehaviour
 
   void OnTriggerStay(Collider collider)
   {
-    if(collider.tag != "Player")
+    if(collider.tag != Tags.player)
     {
       return;
     }

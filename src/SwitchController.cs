@@ -11,7 +11,7 @@ public class SwitchController : MonoBehaviour
   void OnTriggerStay(Collider collider)
   {
     // The held key is read, as a press can fall between physics steps; once off, the laser stays.
-    if(collider.tag == "Player" && Input.GetKey(KeyCode.K) && laser.activeSelf)
+    if(collider.tag == Tags.player && Input.GetKey(KeyCode.K) && laser.activeSelf)
     {
       laser.SetActive(false);
       renderer.material = mat;
